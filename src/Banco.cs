@@ -5,6 +5,7 @@ using UnityEngine.Networking;
 
 public class Banco : MonoBehaviour
 {
+    [SerializeField]
     string phpScriptURL = "https://game-server.example/jogo/rotinas/";
 
     //va la no banco de dados e salva o email usuario e senha

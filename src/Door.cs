@@ -59,12 +59,13 @@ public class Door : MonoBehaviour
     IEnumerator OpenDoor()
     {
         float a = 0;
-        // The loop never yields, so the whole 90 degree turn happens in a single frame. The step,
-        // and so the final angle, depends on deltaTime.
+        // The loop yields each frame, so the door turns over several frames at speedRotate degrees
+        // per second.
         while(a <= 90)
         {
             transform.Rotate(0,0, -speedRotate * Time.deltaTime);
             a += speedRotate * (Time.deltaTime);
+            yield return null;
         }
         // Removing the child collider is what lets the player pass through.
         Destroy(GetComponentInChildren<Collider2D>());

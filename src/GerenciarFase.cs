@@ -99,16 +99,15 @@ public class GerenciarFase : MonoBehaviour
     public void RecuperarVida(int i)
     {
         int limite = hp + i;
-        // The loop includes limite, so hp ends at limite + 1. Example: hp 8 and i = 2 re-show
-        // icons 8, 9 and 10, leaving hp at 11. Icons at 15 and above are skipped, but hp still
-        // grows.
-        while (hp <= limite)
+        // Shows the icons above hp through limite. Example: hp 8 and i = 2 re-show icons 9 and
+        // 10, leaving hp at 10. Icons at 15 and above are skipped, but hp still grows.
+        while (hp < limite)
         {
+            hp++;
             if(hp < 15)
             {
                 lifes[hp].SetActive(true);
             }
-            hp++;
         }
     }
 

@@ -25,6 +25,7 @@ public class PlayerSounds : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        Damage();
         // The null check keeps at most one walk coroutine. When walking ends, the sound and the
         // coroutine are both stopped.
         if (playingWalking && walkingCoroutine == null)
