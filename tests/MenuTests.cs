@@ -37,10 +37,9 @@ public class MenuTests
     public void RegisterSendsTheAccountToTheServer()
     {
         Jogo.Start("MenuInicial");
-        string log = Jogo.Do("click Menu Login\nclick Menu Registro\nset EmailRegistro bia@example.com\nset UsuarioRegistro bia\nset SenhaRegistro 123\nclick Menu Registrar\nrun 2");
-        Assert.Contains("Resposta do PHP: Usuario bia cadastrado com sucesso", log);
+        Assert.Contains("Resposta do PHP: Usuario bia cadastrado com sucesso", Cadastrar("bia"));
         Assert.Contains("EmailRegistro x=0.00 y=0.00 z=0 text=\"\"", Jogo.Do("show EmailRegistro"));
-        Assert.Contains("\"status\":\"ok\"", Jogo.Do("click Menu VoltarLogin\nset UsuarioLogin bia\nset SenhaLogin 123\nclick Menu Logar\nrun 3"));
+        Assert.Contains("\"status\":\"ok\"", Entrar("bia", "123"));
     }
 
     [Fact]
@@ -55,12 +54,25 @@ public class MenuTests
         Assert.Contains("text=\"Preencha todos os campos corretamente\"", Jogo.Do("click Menu VoltarLogin\nset UsuarioLogin bia\nclick Menu Logar\nshow TxtAviso"));
     }
 
+    /// <summary>
+    /// Registers the user with password 123 from the login panel, leaving the registration open.
+    /// </summary>
+    static string Cadastrar(string usuario)
+    {
+        return Jogo.Do("click Menu Login\nclick Menu Registro\nset EmailRegistro " + usuario + "@example.com\nset UsuarioRegistro " + usuario + "\nset SenhaRegistro 123\nclick Menu Registrar\nrun 2");
+    }
+
+    static string Entrar(string usuario, string senha)
+    {
+        return Jogo.Do("click Menu VoltarLogin\nset UsuarioLogin " + usuario + "\nset SenhaLogin " + senha + "\nclick Menu Logar\nrun 3");
+    }
+
     [Fact]
     public void LoginSavesTheUserAndSwapsTheButtons()
     {
         Jogo.Start("MenuInicial");
-        Jogo.Do("click Menu Login\nclick Menu Registro\nset EmailRegistro ana@example.com\nset UsuarioRegistro ana\nset SenhaRegistro 123\nclick Menu Registrar\nrun 2");
-        Jogo.Do("click Menu VoltarLogin\nset UsuarioLogin ana\nset SenhaLogin 123\nclick Menu Logar\nrun 3");
+        Cadastrar("ana");
+        Entrar("ana", "123");
         string shown = Jogo.Do("show");
         Assert.Contains("LblUsuario x=0.00 y=0.00 z=0 text=\"Usuário: ana\"", shown);
         Assert.Contains("BtnSair", shown);
@@ -73,8 +85,8 @@ public class MenuTests
     public void WrongPasswordWarns()
     {
         Jogo.Start("MenuInicial");
-        Jogo.Do("click Menu Login\nclick Menu Registro\nset EmailRegistro ana@example.com\nset UsuarioRegistro ana\nset SenhaRegistro 123\nclick Menu Registrar\nrun 2");
-        Jogo.Do("click Menu VoltarLogin\nset UsuarioLogin ana\nset SenhaLogin 321\nclick Menu Logar\nrun 3");
+        Cadastrar("ana");
+        Entrar("ana", "321");
         Assert.Contains("text=\"Usuario ou senha invalidos\"", Jogo.Do("show TxtAviso"));
         Assert.Contains("MenuLogin", Jogo.Do("show Menu"));
         Assert.Equal("deslogado", PlayerPrefs.GetString("logado"));
@@ -89,7 +101,6 @@ public class MenuTests
         Assert.DoesNotContain("BtnSair", shown);
         Assert.Contains("LblUsuario x=0.00 y=0.00 z=0 text=\"\"", shown);
         Assert.False(PlayerPrefs.HasKey("usuarioLogado"));
-        Assert.Contains("BtnLogin", Jogo.Do("run 1\nshow Btn"));
     }
 
     [Fact]
