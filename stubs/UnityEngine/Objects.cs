@@ -157,12 +157,10 @@ namespace UnityEngine
         public GameObject gameObject;
 
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
 
         internal virtual Component Copy()
         {
