@@ -82,6 +82,7 @@ public class GerenciarFase : MonoBehaviour
     }
     public void ReinicarFase()
     {
+        Time.timeScale = 1f;
         UnityEngine.SceneManagement.SceneManager.LoadScene(fase);
     }
     public void GameOver()

@@ -60,21 +60,22 @@ public class PlayerAtaque : MonoBehaviour
 
             if(c.GetComponent<Executive>() != null)
             {
-                // Facing map: z 180 faces +x, 0 faces -x, 270 faces +y, 90 faces -y. Angles are
-                // compared exactly, so they must be the exact values FlipY assigns.
-                if (dif.x > 0 && transform.eulerAngles.z == 180f)
+                // Facing map: z 180 faces +x, 0 faces -x, 270 faces +y, 90 faces -y. The angle read
+                // back from the rotation may differ slightly from what FlipY assigns, so it is
+                // compared approximately.
+                if (dif.x > 0 && Mathf.Approximately(transform.eulerAngles.z, 180f))
                 {
                     c.GetComponent<Executive>().ReceberDano(20);
                 }
-                else if (dif.x <= 0 && transform.eulerAngles.z == 0f)
+                else if (dif.x <= 0 && Mathf.Approximately(transform.eulerAngles.z, 0f))
                 {
                     c.GetComponent<Executive>().ReceberDano(20);
                 }
-                else if (dif.y > 0 && transform.eulerAngles.z == 270f)
+                else if (dif.y > 0 && Mathf.Approximately(transform.eulerAngles.z, 270f))
                 {
                     c.GetComponent<Executive>().ReceberDano(20);
                 }
-                else if (dif.y <= 0 && transform.eulerAngles.z == 90f)
+                else if (dif.y <= 0 && Mathf.Approximately(transform.eulerAngles.z, 90f))
                 {
                     c.GetComponent<Executive>().ReceberDano(20);
                 }
@@ -85,19 +86,19 @@ public class PlayerAtaque : MonoBehaviour
             // Shooter takes 20 from each.
             if (c.GetComponent<Shooter>() != null)
             {
-                if (dif.x > 0 && transform.eulerAngles.z == 180f)
+                if (dif.x > 0 && Mathf.Approximately(transform.eulerAngles.z, 180f))
                 {
                     c.GetComponent<Shooter>().ReceberDano(20);
                 }
-                else if (dif.x <= 0 && transform.eulerAngles.z == 0f)
+                else if (dif.x <= 0 && Mathf.Approximately(transform.eulerAngles.z, 0f))
                 {
                     c.GetComponent<Shooter>().ReceberDano(20);
                 }
-                else if (dif.y > 0 && transform.eulerAngles.z == 270f)
+                else if (dif.y > 0 && Mathf.Approximately(transform.eulerAngles.z, 270f))
                 {
                     c.GetComponent<Shooter>().ReceberDano(20);
                 }
-                else if (dif.y <= 0 && transform.eulerAngles.z == 90f)
+                else if (dif.y <= 0 && Mathf.Approximately(transform.eulerAngles.z, 90f))
                 {
                     c.GetComponent<Shooter>().ReceberDano(20);
                 }
@@ -105,7 +106,6 @@ public class PlayerAtaque : MonoBehaviour
             }
 
         }
-        canAttack = true;
     }
 
     /// <summary>

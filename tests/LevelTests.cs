@@ -42,6 +42,8 @@ public class LevelTests
         Assert.True(Jogo.Find("Player").GetComponent<Animator>().GetBool("attack"));
         Jogo.Do("run 15");
         Assert.False(Jogo.Find("Player").GetComponent<Animator>().GetBool("attack"));
+        Assert.DoesNotContain("som: SomAtaque", Jogo.Do("press Fire1\nrun 1"));
+        Jogo.Do("run 45");
         Jogo.Walk("Vertical", -1, 1);
         Assert.DoesNotContain("60", Jogo.Do("press Fire1\nrun 1"));
     }
@@ -75,7 +77,9 @@ public class LevelTests
         Jogo.Do("press Escape\nrun 1\nclick GerenciadorFase VoltaJogo");
         Assert.Equal(1, Time.timeScale);
         Jogo.Walk("Horizontal", 1, 5);
-        Assert.Contains("Player x=-10.00", Jogo.Do("click GerenciadorFase ReinicarFase\nrun 1\nshow Player"));
+        Assert.Contains("Player x=-10.00", Jogo.Do("press Escape\nrun 1\nclick GerenciadorFase ReinicarFase\nrun 1\nshow Player"));
+        Jogo.Walk("Horizontal", 1, 5);
+        Assert.Equal(-9.5f, At("Player").x, 3);
         Assert.Contains("BtnLogin", Jogo.Do("press Escape\nrun 1\nclick GerenciadorFase Menu\nrun 1\nshow Btn"));
         Assert.Equal(1, Time.timeScale);
     }
@@ -108,7 +112,7 @@ public class LevelTests
         Assert.True(Jogo.Find("Executive").GetComponent<Animator>().GetBool("damage"));
         Jogo.Do("run 15");
         Assert.False(Jogo.Find("Executive").GetComponent<Animator>().GetBool("damage"));
-        Jogo.Do("press Fire1\nrun 1\npress Fire1\nrun 1\npress Fire1\nrun 1\npress Fire1\nrun 1");
+        Jogo.Do("run 45\npress Fire1\nrun 60\npress Fire1\nrun 60\npress Fire1\nrun 60\npress Fire1\nrun 60");
         Assert.Null(Jogo.Find("Executive"));
     }
 
@@ -124,7 +128,7 @@ public class LevelTests
         Assert.Contains(Engine.Objects, o => o.name == "Bullet(Clone)");
         Jogo.Walk("Vertical", 1, 20);
         Assert.Null(Jogo.Find("FimDeFase"));
-        Assert.Contains("0", Jogo.Do("press Fire1\nrun 1\npress Fire1\nrun 1\npress Fire1\nrun 1\npress Fire1\nrun 1\npress Fire1\nrun 1"));
+        Assert.Contains("0", Jogo.Do("press Fire1\nrun 60\npress Fire1\nrun 60\npress Fire1\nrun 60\npress Fire1\nrun 60\npress Fire1\nrun 60"));
         Assert.Null(Jogo.Find("Shooter"));
         Assert.NotNull(Jogo.Find("FimDeFase"));
     }

@@ -125,5 +125,7 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / MathF.PI;
 
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
+
+        public static bool Approximately(float a, float b) => MathF.Abs(a - b) <= 1e-6f * MathF.Max(1f, MathF.Max(MathF.Abs(a), MathF.Abs(b)));
     }
 }
