@@ -17,7 +17,7 @@ public class Banco : MonoBehaviour
         form.AddField("senha", senha);
 
         // Sends the fields as a form POST to the server script.
-        UnityWebRequest www = UnityWebRequest.Post(phpScriptURL + "cadastro.php", form);
+        using UnityWebRequest www = UnityWebRequest.Post(phpScriptURL + "cadastro.php", form);
         yield return www.SendWebRequest();
 
         if (www.result == UnityWebRequest.Result.ConnectionError ||
@@ -40,7 +40,7 @@ public class Banco : MonoBehaviour
         form.AddField("usuario", nome);
         form.AddField("senha", senha);
 
-        UnityWebRequest www = UnityWebRequest.Post(phpScriptURL + "entrar.php", form);
+        using UnityWebRequest www = UnityWebRequest.Post(phpScriptURL + "entrar.php", form);
         yield return www.SendWebRequest();
 
         if (www.result == UnityWebRequest.Result.ConnectionError ||

@@ -180,6 +180,7 @@ public class MenuInicial : MonoBehaviour
         {
             // Login bem-sucedido
             lblUsuario.text = "Usuário: " + PlayerPrefs.GetString("usuarioLogado");
+            lblEmail.text = PlayerPrefs.GetString("emailLogado");
             menuLogin.SetActive(false);
             btnLogin.SetActive(false);
             btnSair.SetActive(true);

@@ -266,7 +266,7 @@ namespace UnityEngine.Networking
     /// <summary>
     /// Posts the form's fields url-encoded when sent; the operation resumes the next frame.
     /// </summary>
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public enum Result
         {
@@ -304,6 +304,10 @@ namespace UnityEngine.Networking
                 error = (e.InnerException ?? e).Message;
             }
             return new UnityWebRequestAsyncOperation();
+        }
+
+        public void Dispose()
+        {
         }
     }
 
