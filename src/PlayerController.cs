@@ -8,7 +8,7 @@ using UnityEngine;
 public class PlayerController : MonoBehaviour
 {
     private int hp = 10;
-    GameObject gameOver;
+    GameObject gerenciadorFase;
     Animator anim;
     SpriteRenderer spriteRenderer;
     private bool damage;
@@ -19,7 +19,7 @@ public class PlayerController : MonoBehaviour
 
         spriteRenderer = GetComponent<SpriteRenderer>();
         anim = GetComponent<Animator>();
-        gameOver = GameObject.Find("GerenciadorFase");
+        gerenciadorFase = GameObject.Find("GerenciadorFase");
     }
 
     public int GetHP()
@@ -32,30 +32,30 @@ public class PlayerController : MonoBehaviour
         damage = true;
         spriteRenderer.color = Color.red;
         hp -= dano;
-        gameOver.GetComponent<GerenciarFase>().Damage();
+        gerenciadorFase.GetComponent<GerenciarFase>().Damage();
         Debug.Log("Vida: " + hp.ToString());
         // Destroy with delay 0 removes the object at the end of the frame, so GameOver and the
         // coroutine start below still run this frame.
         if(hp <= 0)
         {
             Destroy(gameObject, 0);
-            gameOver.GetComponent<GerenciarFase>().GameOver();
+            gerenciadorFase.GetComponent<GerenciarFase>().GameOver();
         }
 
-        StartCoroutine(bb(dano));
+        StartCoroutine(DamageAnimation(dano));
     }
 
     public void ReceberCura(int i)
     {
         // No upper limit is applied to hp here.
         hp += i;
-        gameOver.GetComponent<GerenciarFase>().RecuperarVida(i);
+        gerenciadorFase.GetComponent<GerenciarFase>().RecuperarVida(i);
     }
 
     /// <summary>
     /// Tints the sprite red for 0.5 s, then back to white.
     /// </summary>
-    IEnumerator bb(int dano)
+    IEnumerator DamageAnimation(int dano)
     {
         spriteRenderer.color = Color.red;
         yield return new WaitForSeconds(0.5f);
