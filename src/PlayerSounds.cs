@@ -13,12 +13,12 @@ public class PlayerSounds : MonoBehaviour
     [SerializeField] private Player playerMovimento;
     private bool playingWalking;
     Coroutine walkingCoroutine;
-    PlayerController pA;
+    PlayerController playerController;
     // Start is called before the first frame update
     void Start()
     {
         // Searches this object and its children.
-        pA = GetComponentInChildren<PlayerController>();
+        playerController = GetComponentInChildren<PlayerController>();
         playingWalking = false;
     }
 
@@ -60,10 +60,10 @@ public class PlayerSounds : MonoBehaviour
 
     void Damage()
     {
-        if (pA.GetDamage())
+        if (playerController.GetDamage())
         {
             damageSound.Play();
-            pA.SetDamage(false);
+            playerController.SetDamage(false);
         }
     }
 
