@@ -30,13 +30,13 @@ public class GerenciarFase : MonoBehaviour
     void Start()
     {
         hp = 10;
-        for (int i = 1; i < 15; i++)
+        for (int i = 1; i < lifes.Length; i++)
         {
             lifes[i] = GameObject.Find("Life ("+ i +")");
         }
         // Only 10 icons start visible, matching hp = 10, and 11 to 14 are spare capacity for
         // healing.
-        for (int i = 11; i < 15; i++)
+        for (int i = 11; i < lifes.Length; i++)
         {
             lifes[i].SetActive(false);
         }
@@ -105,7 +105,7 @@ public class GerenciarFase : MonoBehaviour
         while (hp < limite)
         {
             hp++;
-            if(hp < 15)
+            if(hp < lifes.Length)
             {
                 lifes[hp].SetActive(true);
             }
