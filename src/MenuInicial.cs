@@ -126,8 +126,7 @@ public class MenuInicial : MonoBehaviour
         string valorUsuarioRegistro = usuarioRegistro.text;
         string valorSenhaRegistro = senhaRegistro.text;
 
-        // The single & still evaluates both sides, so the result is the same as &&.
-        if (valorEmailRegistro != "" && valorEmailRegistro != null && valorUsuarioRegistro != "" && valorUsuarioRegistro != null & valorSenhaRegistro != "" && valorSenhaRegistro != null )
+        if (valorEmailRegistro != "" && valorEmailRegistro != null && valorUsuarioRegistro != "" && valorUsuarioRegistro != null && valorSenhaRegistro != "" && valorSenhaRegistro != null )
         {
            StartCoroutine(banco.EnviarCadastro(valorUsuarioRegistro, valorEmailRegistro, valorSenhaRegistro));
             
@@ -146,7 +145,6 @@ public class MenuInicial : MonoBehaviour
     //Realiza login 
     public void Logar()
     {
-        Banco banco = GetComponent<Banco>();
         string valorUsuarioLogin = usuarioLogin.text;
         string valorSenhaLogin = senhaLogin.text;
 
