@@ -54,8 +54,7 @@ public class Banco : MonoBehaviour
             LoginResponse response = JsonUtility.FromJson<LoginResponse>(www.downloadHandler.text);
             Debug.Log("Resposta do PHP: " + www.downloadHandler.text);
 
-            string email = response.email;
-            Debug.Log("Email: " + email);
+            Debug.Log("Email: " + response.email);
             Debug.Log("Status: " + response.status);
 
             // Verifica se o login foi bem-sucedido
