@@ -8,7 +8,7 @@ using UnityEngine;
 public class SpawnCar : MonoBehaviour
 {
     [SerializeField] private GameObject carR, carG, carB;
-    private GameObject CarE;
+    private GameObject car;
     private Vector3 position;
     System.Random random;
     // Start is called before the first frame update
@@ -16,7 +16,7 @@ public class SpawnCar : MonoBehaviour
     {
         
         random = new System.Random();
-        StartCoroutine(SpawnCAr());
+        StartCoroutine(SpawnCars());
     }
 
     // Update is called once per frame
@@ -25,7 +25,7 @@ public class SpawnCar : MonoBehaviour
 
     }
 
-    IEnumerator SpawnCAr()
+    IEnumerator SpawnCars()
     {
         while (true)
         {
@@ -36,11 +36,11 @@ public class SpawnCar : MonoBehaviour
             yield return new WaitForSeconds(0.2f);
             switch (randomColor)
             {
-                case 1: CarE = carR;
+                case 1: car = carR;
                     break;
-                case 2: CarE = carG;
+                case 2: car = carG;
                     break;
-                case 3: CarE = carB;
+                case 3: car = carB;
                     break;
             }
             switch (randomPosition)
@@ -54,7 +54,7 @@ public class SpawnCar : MonoBehaviour
                     break;
             }
 
-            Instantiate(CarE, position, Quaternion.identity);
+            Instantiate(car, position, Quaternion.identity);
         }
     }
 }
